@@ -1,0 +1,13 @@
+namespace Telbetra.Framework.ApplicationServices
+{
+    /// <summary>
+    /// SDK and Windows Kits directory kinds.
+    /// </summary>
+    public enum SystemDirectory
+    {
+        MicrosoftSDK,
+        MicrosoftSDKNetFxTools,
+        WindowsKits,
+        WindowsKitsBinaries
+    }
+}
