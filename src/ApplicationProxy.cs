@@ -14,7 +14,6 @@ using Telbetra.Framework.ApplicationServices.Resources;
 using Telbetra.Framework.ApplicationServices.Windows;
 using Telbetra.Framework.ApplicationServices.Configuration;
 using Telbetra.Framework.ApplicationServices.Globalization;
-using Telbetra.Framework.ApplicationServices.Diagnostics;
 
 namespace Telbetra.Framework.ApplicationServices
 {
@@ -135,20 +134,7 @@ namespace Telbetra.Framework.ApplicationServices
       {
         case ApplicationProxyType.Wpf:
 
-          // Initialize instance of WPF application in current app domain.
-          if (System.Windows.Application.Current == null)
-          {
-             // The constructed WPF Application registers itself as Application.Current, so the
-             // instance needs no local reference. An existing Application is reused rather than
-             // replaced.
-             new System.Windows.Application();
-          }
-
-          // Handle exceptions of WPF application and notify user.
-          System.Windows.Application.Current.DispatcherUnhandledException += new DispatcherUnhandledExceptionEventHandler(OnDispatcherUnhandledException);
-          
-          // Call Exit-Event of current instance. 
-          System.Windows.Application.Current.Exit += new ExitEventHandler(OnExit);
+          this.InitializeWpf();
 
           break;
 
@@ -193,6 +179,52 @@ namespace Telbetra.Framework.ApplicationServices
     #endregion
 
     #region Private Methods
+
+    /// <summary>
+    /// Attaches the WPF application. Kept apart so that a runtime without WPF can run the other proxy types.
+    /// </summary>
+    private void InitializeWpf()
+    {
+      // Initialize instance of WPF application in current app domain.
+      if (System.Windows.Application.Current == null)
+      {
+        // The constructed WPF Application registers itself as Application.Current, so the
+        // instance needs no local reference. An existing Application is reused rather than
+        // replaced.
+        new System.Windows.Application();
+      }
+
+      // Handle exceptions of WPF application and notify user.
+      System.Windows.Application.Current.DispatcherUnhandledException += new DispatcherUnhandledExceptionEventHandler(OnDispatcherUnhandledException);
+
+      // Call Exit-Event of current instance. 
+      System.Windows.Application.Current.Exit += new ExitEventHandler(OnExit);
+    }
+
+    /// <summary>
+    /// Runs the WPF message loop.
+    /// </summary>
+    private void RunWpf()
+    {
+      System.Windows.Application.Current.Run();
+    }
+
+    /// <summary>
+    /// Shuts the WPF application down.
+    /// </summary>
+    private void ShutdownWpf()
+    {
+      System.Windows.Application.Current.Shutdown();
+    }
+
+    /// <summary>
+    /// Shows the exception in the WPF message box.
+    /// </summary>
+    private void ShowWpfMessage(Exception exception)
+    {
+      // Use WPF MessageBox() as fallback
+      System.Windows.MessageBox.Show(exception.ToString(), this.ModuleDescription);
+    }
 
     /// <summary>
     /// Statistics are switched on only when the Settings/StatisticsActive key in Statistics.ini
@@ -426,8 +458,7 @@ namespace Telbetra.Framework.ApplicationServices
         }
         catch
         {
-          // Use WPF MessageBox() as fallback
-          System.Windows.MessageBox.Show(exception.ToString(), this.ModuleDescription);
+          this.ShowWpfMessage(exception);
         }
       }
     }
@@ -454,7 +485,7 @@ namespace Telbetra.Framework.ApplicationServices
       {
         case ApplicationProxyType.Wpf:
 
-            System.Windows.Application.Current.Run();
+            this.RunWpf();
           
           break;
 
@@ -506,7 +537,7 @@ namespace Telbetra.Framework.ApplicationServices
       switch (this.ApplicationProxyType)
       {
         case ApplicationProxyType.Wpf:
-          System.Windows.Application.Current.Shutdown();
+          this.ShutdownWpf();
           return;
 
         case ApplicationProxyType.Forms:

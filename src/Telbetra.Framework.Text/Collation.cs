@@ -1,0 +1,10 @@
+namespace Telbetra.Framework.Text
+{
+    /// <summary>
+    /// Collation of a database; DatabaseDefault keeps the server's own.
+    /// </summary>
+    public enum Collation
+    {
+        DatabaseDefault
+    }
+}
