@@ -496,9 +496,8 @@ namespace Telbetra.Framework.ApplicationServices
         String name = Regex.Replace(value, pattern.ToString(), String.Empty);
 
         ModuleNameFlags moduleNameFlags = ModuleNameFlags.None;
-        // This extension match has no (?i), unlike ExtractFlags. An upper-case ".DLL" is stripped
-        // from the name but sets no Library flag here.
-        if (String.Equals(Regex.Match(indicators, @"(\.dll|\.exe)$").Value, ".dll", StringComparison.OrdinalIgnoreCase))
+        // The indicator matches ignore case, as in ExtractFlags, so "CORE.DLL" is a library here too.
+        if (String.Equals(Regex.Match(indicators, @"(?i)(\.dll|\.exe)$").Value, ".dll", StringComparison.OrdinalIgnoreCase))
         {
           moduleNameFlags = ModuleNameFlags.Library;
         }
@@ -506,7 +505,7 @@ namespace Telbetra.Framework.ApplicationServices
         {
           moduleNameFlags |= ModuleNameFlags.CpuArchitecture;
         }
-        if (!String.IsNullOrEmpty(Regex.Match(indicators, @"(UD|U)").Value))
+        if (!String.IsNullOrEmpty(Regex.Match(indicators, @"(?i)(UD|U)").Value))
         {
           moduleNameFlags |= ModuleNameFlags.Attachment;
         }
