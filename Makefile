@@ -35,7 +35,8 @@ test: build
 
 # Starts the example in a window on the display, or under xvfb-run when there is none.
 run: build
-	cd $(EXAMPLE_OUT) && TEMP=$${TEMP:-/tmp} $${DISPLAY:+env} $${DISPLAY:-xvfb-run -a} ./mono Example.exe $(START_COMMAND)
+	cd $(EXAMPLE_OUT) && export TEMP=$${TEMP:-/tmp} && \
+	if [ -n "$$DISPLAY" ]; then ./mono Example.exe $(START_COMMAND); else xvfb-run -a ./mono Example.exe $(START_COMMAND); fi
 
 clean:
 	rm -rf build src/bin src/obj tests/bin tests/obj example/bin example/obj
