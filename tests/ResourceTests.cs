@@ -106,6 +106,11 @@ namespace Telbetra.Framework.ApplicationServices.Tests
 
             Assert.Throws<InvalidOperationException>(() => manager.GetString("HILFE", SpecialCulture.Parse("en")));
             Assert.Throws<InvalidOperationException>(() => manager.GetObject("HILFE", SpecialCulture.Parse("en")));
+
+            // A module without library fails, and its half-made reader is finalized without harm.
+            Assert.Throws<FileNotFoundException>(() => new ResourceManager(new ModuleKey("fibu")).GetString("HILFE"));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }

@@ -82,8 +82,9 @@ namespace Telbetra.Framework.ApplicationServices.Resources
         protected override void OnDispose(bool disposing)
         {
             // The reader owns its ResourceFile and frees the native library here; the field is
-            // cleared directly because the File setter rejects null.
-            File.Dispose(); m_File = null;
+            // cleared directly because the File setter rejects null. From the finalizer the file
+            // frees itself, and it is missing when the constructor failed.
+            if (disposing) { File.Dispose(); m_File = null; }
         }
 
         #pragma warning disable IDE0044
