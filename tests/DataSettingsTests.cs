@@ -112,8 +112,8 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             InitializationFile.WriteInt32(file, "First", "Added", 3);
             InitializationFile.WriteString(file, "Third", "Key", "x");
 
-            Assert.Equal(new[] { "; comment", "[First]", "Key =New", "Other=1", "Added=3", "", "[Second]", "Key=2", "[Third]", "Key=x" },
-                File.ReadAllLines(file));
+            Assert.Equal("; comment\n[First]\nKey =New\nOther=1\nAdded=3\n\n[Second]\nKey=2\n[Third]\nKey=x\n".Replace("\n", Environment.NewLine),
+                File.ReadAllText(file, System.Text.Encoding.ASCII));
         }
     }
 }

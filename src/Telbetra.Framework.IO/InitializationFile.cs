@@ -100,7 +100,8 @@ namespace Telbetra.Framework.IO
                     lines.Insert(end, entry);
                 }
             }
-            File.WriteAllLines(file, lines.ToArray(), Encoding.Default);
+            // Written without a byte order mark, which the native INI reading would take for text.
+            File.WriteAllBytes(file, Encoding.Default.GetBytes(String.Join(Environment.NewLine, lines) + Environment.NewLine));
         }
 
         public static void WriteInt32(String file, String section, String key, Int32 value)
