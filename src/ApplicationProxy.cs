@@ -558,8 +558,12 @@ namespace Telbetra.Framework.ApplicationServices
     /// </summary>
     protected override void OnDispose(Boolean disposing)
     {
-      // Just dereference single instance of this class.
-      Current = null;
+      // Just dereference single instance of this class. A second instance, refused in its
+      // constructor and finalized later, leaves the single instance alone.
+      if (Current == this)
+      {
+        Current = null;
+      }
     }
     
     #endregion

@@ -50,6 +50,9 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             Assert.Equal("USA-en", proxy.DataSettings.Culture.ToString());
             Assert.Equal("Hilfe", ResourceManager.Default.GetString("HILFE"));
             Assert.Throws<InvalidOperationException>(() => new ApplicationProxy(ApplicationProxyType.Forms, "kbs"));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Same(proxy, ApplicationProxy.Current);
 
             proxy.Dispose();
             Assert.Null(ApplicationProxy.Current);
