@@ -7,7 +7,7 @@ namespace Telbetra.Framework.Interop.Krl32.DataTypes
     /// </summary>
     public static class String
     {
-        private static readonly Regex s_Placeholder = new Regex(@"%(?<index>[1-9][0-9]*)");
+        private static readonly Regex s_Placeholder = new Regex(@"%(?<index>[1-9][0-9]{0,8})");
 
         /// <summary>
         /// Replaces %1, %2, … by args[0], args[1], …; a placeholder without argument stays as it is.

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 
 namespace Telbetra.Framework.Net
@@ -33,7 +32,6 @@ namespace Telbetra.Framework.Net
             Int32 port;
             if (!match.Success
                 || !IPAddress.TryParse(match.Groups["address"].Value, out address)
-                || address.AddressFamily != AddressFamily.InterNetwork
                 || !Int32.TryParse(match.Groups["port"].Value, NumberStyles.None, CultureInfo.InvariantCulture, out port)
                 || port > IPEndPoint.MaxPort)
                 return false;
