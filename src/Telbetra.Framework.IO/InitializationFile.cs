@@ -61,11 +61,11 @@ namespace Telbetra.Framework.IO
             String[] lines = InitializationFile.ReadLines(file);
             Int32 start, end;
             InitializationFile.FindSection(lines, section, out start, out end);
+            String key;
             for (Int32 i = start + 1; start >= 0 && i < end; i++)
             {
-                Int32 separator = lines[i].IndexOf('=');
-                if (separator > 0 && !lines[i].TrimStart().StartsWith(";", StringComparison.Ordinal))
-                    items.Add(new KeyValuePair<String, String>(lines[i].Substring(0, separator).Trim(), lines[i].Substring(separator + 1).Trim()));
+                if (InitializationFile.TryGetKey(lines[i], out key))
+                    items.Add(new KeyValuePair<String, String>(key, lines[i].Substring(lines[i].IndexOf('=') + 1).Trim()));
             }
             return items.ToArray();
         }
@@ -86,8 +86,9 @@ namespace Telbetra.Framework.IO
             }
             else
             {
+                String name;
                 Int32 index = lines.FindIndex(start + 1, end - start - 1, line =>
-                    line.IndexOf('=') > 0 && String.Equals(line.Substring(0, line.IndexOf('=')).Trim(), key, StringComparison.OrdinalIgnoreCase));
+                    InitializationFile.TryGetKey(line, out name) && String.Equals(name, key, StringComparison.OrdinalIgnoreCase));
                 if (index >= 0)
                 {
                     lines[index] = lines[index].Substring(0, lines[index].IndexOf('=') + 1) + value;
@@ -112,6 +113,16 @@ namespace Telbetra.Framework.IO
         private static String[] ReadLines(String file)
         {
             return File.Exists(file) ? File.ReadAllLines(file, Encoding.Default) : new String[0];
+        }
+
+        /// <summary>
+        /// Gives the key of a "key=value" line that is no comment.
+        /// </summary>
+        private static Boolean TryGetKey(String line, out String key)
+        {
+            Int32 separator = line.IndexOf('=');
+            key = separator > 0 && !line.TrimStart().StartsWith(";", StringComparison.Ordinal) ? line.Substring(0, separator).Trim() : null;
+            return key != null;
         }
 
         private static Boolean TryGetSectionName(String line, out String name)
