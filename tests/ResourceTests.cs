@@ -84,6 +84,15 @@ namespace Telbetra.Framework.ApplicationServices.Tests
                 Assert.Throws<ObjectDisposedException>(() => file.LoadStrings());
             }
             Assert.Throws<FileNotFoundException>(() => new ResourceFile(SpecialCulture.Parse("en"), new ModuleKey("fibu")));
+
+            string current = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            try
+            {
+                using (ResourceFile file = new ResourceFile(SpecialCulture.Parse("de"), new ModuleKey("kbs")))
+                    Assert.Equal("Hilfe", file.LoadStrings()["HILFE"]);
+            }
+            finally { Directory.SetCurrentDirectory(current); }
         }
 
         [Fact]

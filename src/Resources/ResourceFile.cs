@@ -38,7 +38,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
             // its existence check.
             Language = language;
             Module = module;
-            FileName = GetFileName(language, module);
+            FileName = Path.Combine(Paths.GetDirectory(ApplicationDirectory.Startup), GetFileName(language, module));
             // The library is mapped without resolving its imports or running its entry point,
             // since only its resource sections are read; a zero handle makes the Handle setter
             // throw a ResourceException.
@@ -83,8 +83,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
             {
                 CheckDispose();
                 if (value == null) throw new ArgumentNullException("value");
-                // The name is relative, so existence is checked against the current working
-                // directory, not the directory that Find searches.
+                // The constructor names the library in the startup directory, as Find does.
                 if (!File.Exists(value)) throw new FileNotFoundException("Resource file doesn't exist.", value);
                 m_FileName = value;
             }
