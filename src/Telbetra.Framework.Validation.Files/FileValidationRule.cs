@@ -43,11 +43,19 @@ namespace Telbetra.Framework.Validation.Files
         protected abstract String ReadValue(String path);
 
         /// <summary>
+        /// Gives the path of the file of that name in the program's base directory.
+        /// </summary>
+        internal static String GetPath(String fileName)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
+        }
+
+        /// <summary>
         /// Checks the file against the recorded value; a file that is missing or cannot be read fails.
         /// </summary>
         public ValidationResult Validate(String fileName)
         {
-            String path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
+            String path = FileValidationRule.GetPath(fileName);
             String value;
             try
             {

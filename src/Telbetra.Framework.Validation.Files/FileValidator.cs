@@ -59,7 +59,7 @@ namespace Telbetra.Framework.Validation.Files
         public ValidationResultCollection Validate(ValidationResultFilter filter)
         {
             ValidationResultCollection result = new ValidationResultCollection(this.FileName);
-            if (this.m_IsOptional && !File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, this.FileName)))
+            if (this.m_IsOptional && !File.Exists(FileValidationRule.GetPath(this.FileName)))
                 return result;
 
             foreach (FileValidationRule rule in this.m_Rules)
