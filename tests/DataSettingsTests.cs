@@ -68,6 +68,15 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             Assert.Equal(DatabaseLocation.Unknown, fibu.Location);
             Assert.Equal("0.0.0.0:0", fibu.ServiceConnection.ToString());
             Assert.Throws<KeyNotFoundException>(() => settings.GetConnection("lohn", "C3"));
+
+            // Sections whose names share a hash code here stay two connections, and a Refresh without a default
+            // mandator forgets the old one, as a fresh read does, so a redirected connection has none to read.
+            Assert.Equal("M61828@A1".GetHashCode(), "M64573@A1".GetHashCode());
+            File.WriteAllText(this.DbIniPath, DbIni.Replace("defaultmandant=A1\n", String.Empty) + "[M61828@A1]\ndatabase=first\nadminexe=A\ndatapath=/d\n[M64573@A1]\ndatabase=second\nadminexe=A\ndatapath=/d\n");
+            settings.Refresh();
+            Assert.Equal("first", settings.GetConnection("M61828", "A1").DatabaseName.Path);
+            Assert.Equal("second", settings.GetConnection("M64573", "A1").DatabaseName.Path);
+            Assert.Throws<ArgumentException>(() => settings.GetConnection("KBS", "B2"));
         }
 
         [Fact]

@@ -107,15 +107,15 @@ namespace Telbetra.Framework.ApplicationServices.Configuration
         #region IEquatable<DataConnectionKey> Members
 
         /// <summary>
-        /// Equality compares hash codes of the text form, so two keys are equal when both give the
-        /// same "module@mandator" string, and a hash collision also counts as equal.
+        /// Equality compares the text forms, so two keys are equal when both give the same
+        /// "module@mandator" string.
         /// </summary>
         public bool Equals(DataConnectionKey other)
         {
             bool result = false;
             if ((object)other != null)
             {
-                result = this.GetHashCode() == other.GetHashCode();
+                result = String.Equals(this.ToString(), other.ToString(), StringComparison.Ordinal);
             }
             return result;
         }

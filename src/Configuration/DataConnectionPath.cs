@@ -114,15 +114,14 @@ namespace Telbetra.Framework.ApplicationServices.Configuration
         #region IEquatable<DataConnectionPath> Members
 
         /// <summary>
-        /// Equality goes through hash codes of the path text, so paths are compared as they stand
-        /// and unresolved.
+        /// Equality compares the path texts as they stand and unresolved.
         /// </summary>
         public bool Equals(DataConnectionPath other)
         {
             bool result = false;
             if ((object)other != null)
             {
-                result = this.GetHashCode() == other.GetHashCode();
+                result = String.Equals(this.ToString(), other.ToString(), StringComparison.Ordinal);
             }
             return result;
         }

@@ -280,6 +280,7 @@ namespace Telbetra.Framework.ApplicationServices.Configuration
             this.VersionProductId = String.Empty;
             this.VersionIdent = String.Empty;
             this.Culture = SpecialCulture.DefaultCulture;
+            this.DefaultMandator = Mandator.Empty;
 
             // removing all items from the application settings
             if (this.Connections != null)
