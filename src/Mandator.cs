@@ -99,7 +99,8 @@ namespace Telbetra.Framework.ApplicationServices
             if (other == null)
                 throw new ArgumentNullException("other");
 
-            this.Name = other.Name;
+            // The name was checked when other was made; Empty's empty name is copied as it stands.
+            this.m_Name = other.Name;
             this.Description = other.Description;
             this.IsDefault = other.IsDefault;
         }

@@ -128,8 +128,8 @@ namespace Telbetra.Framework.ApplicationServices
       {
         throw new ArgumentNullException("other");
       }
-      //Copy name and indicator flags.
-      this.Name  = other.Name;
+      //Copy name and indicator flags. The name is taken as it stands, so Empty can be copied too.
+      this.m_Name = other.Name;
       this.Flags = other.Flags;
     }
 
@@ -150,8 +150,8 @@ namespace Telbetra.Framework.ApplicationServices
         {
           throw new ArgumentNullException("value");
         }
-        // A name always has at least one character once set. Empty is the only instance without a
-        // name.
+        // A name always has at least one character once set. Empty and its copies are the only
+        // instances without a name.
         if (String.IsNullOrEmpty(value))
         {
           throw new ArgumentException("Module name must not be empty.");
@@ -489,7 +489,7 @@ namespace Telbetra.Framework.ApplicationServices
         // here must be mirrored there.
         pattern.Append(@"(?i)(?<=[a-zA-Z_0-9\.]+)(");
         pattern.Append(ModuleName.CurrentCpuArchitecture);
-        pattern.Append(@")*(UD|U)*(\.dll|\.exe)*$");
+        pattern.Append(@")*(?-i:UD|U)*(\.dll|\.exe)*$");
 
         String indicators = Regex.Match(value, pattern.ToString()).Value;
 
@@ -534,11 +534,12 @@ namespace Telbetra.Framework.ApplicationServices
       // Create a regular expression which matches the name contained in "value".
       StringBuilder pattern = new StringBuilder(60);
       // All three groups are optional and anchored at the end. For example, "Core32UD.dll" yields
-      // the name "Core", while "Core.exe" yields "Core". The lookbehind requires at least one name
+      // the name "Core", while "Core.exe" yields "Core". Only the attachment suffix is matched in
+      // upper case, so "Menu.exe" keeps its "u". The lookbehind requires at least one name
       // character before the suffix.
       pattern.Append(@"(?i)(?<=[a-zA-Z_0-9\.]+)(");
       pattern.Append(ModuleName.CurrentCpuArchitecture);
-      pattern.Append(@")*(UD|U)*(\.dll|\.exe)*$");
+      pattern.Append(@")*(?-i:UD|U)*(\.dll|\.exe)*$");
 
       String name = Regex.Replace(value, pattern.ToString(), String.Empty);
       // This throws when the input is empty, or when nothing but suffixes remains after stripping.
@@ -561,7 +562,7 @@ namespace Telbetra.Framework.ApplicationServices
       StringBuilder pattern = new StringBuilder(60);
       pattern.Append(@"(?i)(?<=[a-zA-Z_0-9\.]+)(");
       pattern.Append(ModuleName.CurrentCpuArchitecture);
-      pattern.Append(@")*(UD|U)*(\.dll|\.exe)*$");
+      pattern.Append(@")*(?-i:UD|U)*(\.dll|\.exe)*$");
 
       // Call with case insensitive evaluation.
       String indicators = Regex.Match(value, pattern.ToString()).Value;

@@ -29,6 +29,7 @@ namespace Telbetra.Framework.ApplicationServices.Tests
         [InlineData("Core32.exe", "Core", ModuleNameFlags.CpuArchitecture, "Core32.exe")]
         [InlineData("CoreU", "Core", ModuleNameFlags.Attachment, "CoreU.exe")]
         [InlineData("CORE.DLL", "CORE", ModuleNameFlags.Library, "CORE.dll")]
+        [InlineData("Menu.exe", "Menu", ModuleNameFlags.None, "Menu.exe")]
         [InlineData("32U.dll", "32", ModuleNameFlags.Attachment | ModuleNameFlags.Library, "32U.dll")]
         public void ParseConstructorAndTryParseAgreeOnEverySuffix(String text, String expectedName, ModuleNameFlags expectedFlags, String expectedFullName)
         {
@@ -50,6 +51,7 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             Assert.False(ModuleName.TryParse(String.Empty, out result));
             Assert.Throws<FormatException>(() => ModuleName.Parse(String.Empty));
             Assert.True(ModuleName.IsNullOrEmpty(ModuleName.Empty));
+            Assert.True(ModuleName.IsNullOrEmpty((ModuleName)ModuleName.Empty.Clone()));
             Assert.False(ModuleName.IsNullOrEmpty(new ModuleName("Core", ModuleNameFlags.Library)));
         }
 

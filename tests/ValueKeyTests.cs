@@ -41,6 +41,7 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             Assert.False(Mandator.Validate("A 1"));
             Assert.Throws<ArgumentException>(() => new Mandator("a@b"));
             Assert.True(Mandator.IsNullOrEmpty(Mandator.Empty));
+            Assert.True(Mandator.IsNullOrEmpty((Mandator)Mandator.Empty.Clone()));
         }
 
         [Fact]
