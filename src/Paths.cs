@@ -49,7 +49,7 @@ namespace Telbetra.Framework.ApplicationServices
         private static String GetMicrosoftSDKNetFxToolsPath()
         {
             String path = System.IO.Path.Combine(Paths.GetDirectory(SystemDirectory.MicrosoftSDK), "bin");
-            String[] directories = System.IO.Directory.GetDirectories(path, "NETFX * Tools");
+            String[] directories = System.IO.Directory.Exists(path) ? System.IO.Directory.GetDirectories(path, "NETFX * Tools") : new String[0];
             if (directories.Length > 0)
                 path = directories[0];
             else
@@ -66,7 +66,7 @@ namespace Telbetra.Framework.ApplicationServices
             else if (System.IO.Directory.Exists(platformProgramFiles))
                 platformFolder = platformProgramFiles;
 
-            String[] kitDirectories = System.IO.Directory.GetDirectories(platformFolder);
+            String[] kitDirectories = platformFolder.Length > 0 ? System.IO.Directory.GetDirectories(platformFolder) : new String[0];
             Version version = null;
             Version latestVersion = null;
 

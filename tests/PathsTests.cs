@@ -25,19 +25,23 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             const String SdkKey = @"HKEY_CURRENT_USER\Software\Microsoft\Microsoft SDKs\Windows";
             String sdk = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             String tools = Path.Combine(sdk, "bin", "NETFX 4.8 Tools");
-            Directory.CreateDirectory(tools);
             Object previous = Registry.GetValue(SdkKey, "CurrentInstallFolder", null);
             Registry.SetValue(SdkKey, "CurrentInstallFolder", sdk);
 
             // Under Mono the program files folders are empty names, so the kits are looked for in the working directory.
             String kits = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "Windows Kits");
             Assert.False(Directory.Exists(kits), "This test makes and deletes its own Windows Kits folder.");
-            Directory.CreateDirectory(Path.Combine(kits, "8.1"));
-            Directory.CreateDirectory(Path.Combine(kits, "10.0.19041.0", "bin", "x64"));
-            Directory.CreateDirectory(Path.Combine(kits, "tools"));
             try
             {
+                // A missing tools folder and missing kits give empty names.
                 Assert.Equal(sdk, Paths.GetDirectory(SystemDirectory.MicrosoftSDK));
+                Assert.Equal(String.Empty, Paths.GetDirectory(SystemDirectory.MicrosoftSDKNetFxTools));
+                Assert.Equal(String.Empty, Paths.GetDirectory(SystemDirectory.WindowsKits));
+
+                Directory.CreateDirectory(tools);
+                Directory.CreateDirectory(Path.Combine(kits, "8.1"));
+                Directory.CreateDirectory(Path.Combine(kits, "10.0.19041.0", "bin", "x64"));
+                Directory.CreateDirectory(Path.Combine(kits, "tools"));
                 Assert.Equal(tools, Paths.GetDirectory(SystemDirectory.MicrosoftSDKNetFxTools));
                 Assert.Equal(Path.Combine(kits, "10.0.19041.0"), Paths.GetDirectory(SystemDirectory.WindowsKits));
                 Assert.Equal(Path.Combine(kits, "10.0.19041.0", "bin", "x64"), Paths.GetDirectory(SystemDirectory.WindowsKitsBinaries));
@@ -48,8 +52,10 @@ namespace Telbetra.Framework.ApplicationServices.Tests
                     Registry.SetValue(SdkKey, "CurrentInstallFolder", previous);
                 else
                     Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Microsoft SDKs\Windows", true).DeleteValue("CurrentInstallFolder");
-                Directory.Delete(sdk, true);
-                Directory.Delete(kits, true);
+                if (Directory.Exists(sdk))
+                    Directory.Delete(sdk, true);
+                if (Directory.Exists(kits))
+                    Directory.Delete(kits, true);
             }
         }
     }
