@@ -242,9 +242,12 @@ namespace Telbetra.Framework.ApplicationServices.Resources
             byte version = stream.ReadByte();
             if (version != 1) throw new FormatException(string.Format(CultureInfo.InvariantCulture, "Invalid image version '{0}'.", version.ToString(CultureInfo.InvariantCulture)));
 
-            // Image.FromStream needs its stream to stay open for the life of the image, yet the
-            // caller disposes the stream once this method returns.
-            return Image.FromStream(stream);
+            // Image.FromStream needs its stream to stay open for the life of the image, and the
+            // caller disposes the stream once this method returns, so the image gets a copy.
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            copy.Position = 0;
+            return Image.FromStream(copy);
         }
 
         /// <summary>
