@@ -205,7 +205,7 @@ namespace Telbetra.Framework.ApplicationServices
 		public static Boolean TryParse(String value, out StartInfo result)
         {
             result = null;
-            Boolean success = true;
+            Boolean success = !String.IsNullOrEmpty(value);
  
             if (!String.IsNullOrEmpty(value))
             {

@@ -41,6 +41,7 @@ namespace Telbetra.Framework.ApplicationServices.Tests
             Assert.Equal("default", result.Mandator);
             Assert.Equal("SADMIN", result.UserName);
             Assert.Equal(ProcessChain.Empty, result.ProcessChain);
+            Assert.False(StartInfo.TryParse(String.Empty, out result));
         }
 
         [Fact]
