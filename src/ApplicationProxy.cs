@@ -202,6 +202,15 @@ namespace Telbetra.Framework.ApplicationServices
     }
 
     /// <summary>
+    /// Detaches the proxy from the WPF application.
+    /// </summary>
+    private void DetachWpf()
+    {
+      System.Windows.Application.Current.DispatcherUnhandledException -= new DispatcherUnhandledExceptionEventHandler(OnDispatcherUnhandledException);
+      System.Windows.Application.Current.Exit -= new ExitEventHandler(OnExit);
+    }
+
+    /// <summary>
     /// Runs the WPF message loop.
     /// </summary>
     private void RunWpf()
@@ -384,8 +393,6 @@ namespace Telbetra.Framework.ApplicationServices
       // Remove performance class.
       PerformanceStatistics.Finish();
 
-      // Only the Forms exit path calls PerformanceStatistics.Finish. The WPF exit handler below
-      // does not.
       if (this.Exit != null)
       {
         this.Exit(this, e);
@@ -397,6 +404,9 @@ namespace Telbetra.Framework.ApplicationServices
     /// </summary>
     private void OnExit(Object sender, ExitEventArgs e)
     {
+      // Remove performance class.
+      PerformanceStatistics.Finish();
+
       if (this.Exit != null)
       {
         this.Exit(this, e);
@@ -558,10 +568,19 @@ namespace Telbetra.Framework.ApplicationServices
     /// </summary>
     protected override void OnDispose(Boolean disposing)
     {
-      // Just dereference single instance of this class. A second instance, refused in its
-      // constructor and finalized later, leaves the single instance alone.
+      // Detach the handlers and dereference the single instance of this class, so a later
+      // instance handles errors alone. A second instance, refused in its constructor and
+      // finalized later, attached nothing and leaves the single instance alone.
       if (Current == this)
       {
+        SWF.Application.ThreadException -= new System.Threading.ThreadExceptionEventHandler(OnThreadException);
+        SWF.Application.ApplicationExit -= new EventHandler(OnApplicationExit);
+        AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(OnUnhandledException);
+        if (this.ApplicationProxyType == ApplicationProxyType.Wpf)
+        {
+          this.DetachWpf();
+        }
+
         Current = null;
       }
     }

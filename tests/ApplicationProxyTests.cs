@@ -56,8 +56,12 @@ namespace Telbetra.Framework.ApplicationServices.Tests
 
             proxy.Dispose();
             Assert.Null(ApplicationProxy.Current);
-            using (ApplicationProxy again = new ApplicationProxy(ApplicationProxyType.None, "kbs"))
+            using (ApplicationProxy again = new ApplicationProxy(ApplicationProxyType.Forms, "kbs"))
+            {
                 Assert.Same(again, ApplicationProxy.Current);
+                // The disposed proxy has let go of the error handlers, so an error is shown once.
+                Assert.Single(DetailMessageBoxTests.AnswerDialogs(() => Application.OnThreadException(new Exception("Once")), dialog => { }));
+            }
         }
 
         [Fact]
