@@ -40,6 +40,13 @@ namespace Telbetra.Framework.ApplicationServices
       // being reported inactive.
       try
       {
+#if DEBUG
+        // A debug build always activates a feature that asks for it.
+        if (alwaysActiveInDebug)
+        {
+          return true;
+        }
+#endif
         // fixed current product version
         version = VersionInfo.Parse("7.15.5.56");
         // The revision is fixed at 0, so only major, minor and build take part in the comparison.

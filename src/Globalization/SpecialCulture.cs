@@ -115,7 +115,9 @@ namespace Telbetra.Framework.ApplicationServices.Globalization
 			get
 			{
 				// An empty map is treated as not yet filled. If the resource file lists no
-				// regions, the map is rebuilt on every access.
+				// regions, the map is rebuilt on every access. A thread that comes while another
+				// fills it waits for the whole map.
+				lock (s_RegionalCultures)
 				if (s_RegionalCultures.Count == 0)
 				{
 					foreach (LanguageInfo language in LanguageInfos)
@@ -138,6 +140,7 @@ namespace Telbetra.Framework.ApplicationServices.Globalization
 		{
 			get
 			{
+				lock (s_NeutralCultures)
 				if (s_NeutralCultures.Count == 0)
 				{
 					foreach (LanguageInfo language in LanguageInfos)

@@ -233,8 +233,6 @@ namespace Telbetra.Framework.ApplicationServices.Resources
         /// </summary>
         public void Dispose()
         {
-            // Dispose only sets the flag; the cached resource sets and their open libraries are
-            // left open.
             GC.SuppressFinalize(this);
             Dispose(true);
         }
@@ -247,6 +245,12 @@ namespace Telbetra.Framework.ApplicationServices.Resources
         {
             if (!IsDisposed)
             {
+                // The cached resource sets close their open libraries.
+                if (disposing)
+                {
+                    foreach (ResourceSet resourceSet in ResourceSets.Values) resourceSet.Close();
+                    ResourceSets.Clear();
+                }
                 IsDisposed = true;
             }
         }

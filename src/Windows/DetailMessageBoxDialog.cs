@@ -22,7 +22,8 @@ namespace Telbetra.Framework.ApplicationServices.Windows {
         /// </summary>
         private bool m_IsExpanded = true;
         /// <summary>
-        /// Holds the form height at ResizeBegin, then the user's net height change after ResizeEnd.
+        /// Holds the form height less the user's earlier change at ResizeBegin, then the user's net
+        /// height change over all drags after ResizeEnd.
         /// </summary>
         private int m_HeightIncrease;
         #endregion
@@ -181,11 +182,11 @@ namespace Telbetra.Framework.ApplicationServices.Windows {
             }
         }
         private void DetailMessageBoxDialog_ResizeBegin(object sender, EventArgs e) {
-            m_HeightIncrease = Height;
+            m_HeightIncrease = Height - m_HeightIncrease;
         }
         private void DetailMessageBoxDialog_ResizeEnd(object sender, EventArgs e) {
-            // After this line the field holds the height delta, e.g. 400 at begin and 450 at end
-            // gives 50.
+            // After this line the field holds the height delta since the last Collapse or Expand,
+            // e.g. 380 at the first begin and 430 at the last end gives 50.
             m_HeightIncrease = Height - m_HeightIncrease;
             if(IsExpanded) {
                 Point pos = m_PanelDetails.Location;
@@ -244,10 +245,9 @@ namespace Telbetra.Framework.ApplicationServices.Windows {
         /// sunken separator.
         /// </summary>
         private void DrawLine() {
-            Graphics g = m_PanelMessage.CreateGraphics();
-
             // The previous lines are first painted over in the control color so a resize leaves no
             // old lines behind.
+            using(Graphics g = m_PanelMessage.CreateGraphics())
             using(Pen p = new Pen(SystemColors.Control)) {
                 g.DrawLine(p, GrayLine.Begin, GrayLine.End);
                 g.DrawLine(p, WhiteLine.Begin, WhiteLine.End);
