@@ -10,14 +10,6 @@ using Telbetra.Framework.IO;
 
 namespace Telbetra.Framework.ApplicationServices
 {
-	using System;
-	using System.Diagnostics.CodeAnalysis;
-	using System.Globalization;
-	using System.Linq;
-	using System.Runtime.CompilerServices;
-	using System.Text;
-	using Telbetra.Framework;
-	
 	public class StartInfo : Singleton<StartInfo>, ICloneable
     {
         private long m_UserId = 10;
