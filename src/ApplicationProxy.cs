@@ -375,10 +375,10 @@ namespace Telbetra.Framework.ApplicationServices
       startInfo = SingletonBase<StartInfo, Lazy<StartInfo>>.Instance;
 
       // User-interface culture defines language, which is displayed in dialog elements.
-      System.Threading.Thread.CurrentThread.CurrentUICulture = (CultureInfo)SpecialCulture.GetSpecialCulture(startInfo.Language);
+      System.Threading.Thread.CurrentThread.CurrentUICulture = SpecialCulture.GetSpecialCulture(startInfo.Language);
 
       // Culture defines all other text attributes like decimals, dates and times.
-      System.Threading.Thread.CurrentThread.CurrentCulture   = (CultureInfo)SpecialCulture.GetSpecialCulture((CultureInfo)this.DataSettings.Culture);
+      System.Threading.Thread.CurrentThread.CurrentCulture   = SpecialCulture.GetSpecialCulture(this.DataSettings.Culture);
     }
 
     #endregion
