@@ -135,7 +135,7 @@ namespace Telbetra.Framework.ApplicationServices.Configuration
         }
         #endregion
 
-        #region ISettings<DataConnection> Members
+        #region IDataSettings Members
 
         public Mandator[] GetMandators()
         {
@@ -352,12 +352,12 @@ namespace Telbetra.Framework.ApplicationServices.Configuration
             DataConnectionPath database = new DataConnectionPath(InitializationFile.ReadString(this.FileName, section, "database"));
             DataConnectionPath databaseFile = new DataConnectionPath(InitializationFile.ReadString(this.FileName, section, "databasefile"));
             // The data path always comes from the key's own section, and the redirected section's
-            // value is kept as the backup path.
+            // value is kept as the base data path.
             DataConnectionPath dataPath = new DataConnectionPath(InitializationFile.ReadString(this.FileName, key.ToString(), "datapath"));
-            DataConnectionPath backupPath = new DataConnectionPath(InitializationFile.ReadString(this.FileName, section, "datapath"));
+            DataConnectionPath baseDataPath = new DataConnectionPath(InitializationFile.ReadString(this.FileName, section, "datapath"));
             DataConnectionPath serverName = new DataConnectionPath(InitializationFile.ReadString(this.FileName, section, "servername"));
             string driver = InitializationFile.ReadString(this.FileName, section, "driver");
-            string addlParams = InitializationFile.ReadString(this.FileName, section, "additionals");
+            string additionals = InitializationFile.ReadString(this.FileName, section, "additionals");
             string additionalConnectionParams = InitializationFile.ReadString(this.FileName, section, "additionalconnectionparam");
             string collationKey = InitializationFile.ReadString(this.FileName, section, "collation");
             string locationStr = InitializationFile.ReadString(this.FileName, section, "location");
@@ -402,7 +402,7 @@ namespace Telbetra.Framework.ApplicationServices.Configuration
 
             return new DataConnection(new DataConnectionKey(key), 
                 administration, connectionId,
-                database, databaseFile, dataPath, backupPath, serverName, driver, addlParams, additionalConnectionParams,
+                database, databaseFile, dataPath, baseDataPath, serverName, driver, additionals, additionalConnectionParams,
                 collation, location, useTrustedConnection != 0, redirected != 0, remoteEndPoint
                 );
         }
