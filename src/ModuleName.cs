@@ -348,7 +348,7 @@ namespace Telbetra.Framework.ApplicationServices
     /// Returns a formatted <see cref="String"/> representing the value of the <see cref="ModuleName"/> instance in user specified format.
     /// </summary>
     /// <param name="format">String containing one the following values: N (Name), C (Name, Cpu architecture), A (Name, Cpu architecture, Attachment), F (in Debug with extension UD + .exe or .dll or in Release with extension U + .exe or .dll).</param>
-    public String ToString(String format) // 23 - Overload with String parameter
+    public String ToString(String format)
     {
       return this.ToString(format, null);
     }
@@ -386,7 +386,7 @@ namespace Telbetra.Framework.ApplicationServices
         result.Append(this.Attachment);
         result.Append(this.Extension);
       }
-      else // 23 - Format not recognized, returns the name.
+      else // Format not recognized, returns the name.
       {
         result.Append(this.Name);
       }
