@@ -310,8 +310,8 @@ namespace Telbetra.Framework.ApplicationServices.Resources
 
         /// <summary>
         /// The name is "res" + module + "_" + language + "U.dll", and the module part is left out
-        /// for the module "kbs". For example "de" with "kbs" gives "resde_U.dll"? No, it gives
-        /// "res_deU.dll", and "de" with "fibu" gives "resfibu_deU.dll".
+        /// for the module "kbs". For example "de" with "kbs" gives "res_deU.dll", and "de" with
+        /// "fibu" gives "resfibu_deU.dll".
         /// </summary>
         public static string GetFileName(string language, string module)
         {
