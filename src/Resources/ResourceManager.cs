@@ -257,7 +257,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
 
         /// <summary>
         /// Applies all text and bitmap resources that were requested for the specified
-        /// == component to the specified components.
+        /// component to the specified components.
         /// </summary>
         /// <param name="value">The object that owns this resource file.</param>
         /// <exception cref="ArgumentNullException"><paramref name="value"/> is <b>null</b>.</exception>
@@ -270,7 +270,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
         }
         /// <summary>
         /// Applies all text and bitmap resources that were requested for the specified
-        /// == component to the specified components.
+        /// component to the specified components.
         /// </summary>
         /// <param name="value">The object that owns this resource file.</param>
         /// <param name="key">The base name of the resources the <b>ResourceManager</b> should apply to the component <i>value</i>.</param>
@@ -280,7 +280,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
         }
         /// <summary>
         /// Applies all text and bitmap resources that were requested for the specified
-        /// == component to the specified components.
+        /// component to the specified components.
         /// </summary>
         /// <param name="value">The object that owns this resource file.</param>
         /// <param name="key">The base name of the resources the <b>ResourceManager</b> should apply to the component <i>value</i>.</param>
@@ -291,7 +291,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
         }
         /// <summary>
         /// Applies all text and bitmap resources that were requested for the specified
-        /// == component to the specified components.
+        /// component to the specified components.
         /// </summary>
         /// <param name="value">The object that owns this resource file.</param>
         /// <param name="key">The base name of the resources the <b>ResourceManager</b> should apply to the component <i>value</i>.</param>
@@ -316,8 +316,8 @@ namespace Telbetra.Framework.ApplicationServices.Resources
             ResourceSet resourceSet = (ResourceSet)GetResourceSet(culture, true, true);
 
             // Update case-insensitive resource lookup flags
-            BindingFlags xFlags = FLAGS;
-            if (IgnoreCase) xFlags |= BindingFlags.IgnoreCase;
+            BindingFlags lookupFlags = FLAGS;
+            if (IgnoreCase) lookupFlags |= BindingFlags.IgnoreCase;
 
             bool designMode = false;
             {
@@ -371,7 +371,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
                     try
                     {
                         // Retrieve property data
-                        pInfo = type.GetProperty(PROPERTY, xFlags);
+                        pInfo = type.GetProperty(PROPERTY, lookupFlags);
                     }
                     catch (AmbiguousMatchException)
                     {
@@ -379,7 +379,7 @@ namespace Telbetra.Framework.ApplicationServices.Resources
                         Type endType = typeof(object);
                         do
                         {
-                            pInfo = type.GetProperty(PROPERTY, xFlags | BindingFlags.DeclaredOnly);
+                            pInfo = type.GetProperty(PROPERTY, lookupFlags | BindingFlags.DeclaredOnly);
                             // The walk stops before System.Object, and pInfo stays null if no
                             // class declares Text.
                             type = type.BaseType;
