@@ -115,12 +115,10 @@ namespace Telbetra.Framework.ApplicationServices
                 return;
             }
             String s = ExchangeItemReader.ReadString(item);
-            Byte b = 0;
             List<Byte> data = new List<Byte>();
             foreach (Char c in s)
             {
-                b = (Byte)(((Byte)c) ^ 0xFF);
-                data.Add(b);
+                data.Add((Byte)(c ^ 0xFF));
             }
             System.IO.File.WriteAllBytes(fileName, data.ToArray());
         }
