@@ -38,7 +38,7 @@ namespace Telbetra.Framework.ApplicationServices.Windows {
         private Line m_GrayLine = new Line();
         private Line m_WhiteLine = new Line();
         #endregion
-        #region Windows-Dui-Designer-Zeugs
+        #region Windows-Designer-Zeugs
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label m_LabelMessage;
         private System.Windows.Forms.Button m_ButtonDetails;
@@ -275,7 +275,7 @@ namespace Telbetra.Framework.ApplicationServices.Windows {
             }
         }
         #endregion
-        #region Windows-Dui-Designer-Zeugs
+        #region Windows-Designer-Zeugs
         #region Überschriebene Methoden
 
         protected override void OnShown(EventArgs e) {
